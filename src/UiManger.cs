@@ -1281,7 +1281,7 @@ public class UiManger : MonoBehaviour
     /// 二次确认窗口1
     /// </summary>
     /// <param name="text">参数（信息文本）</param>
-    public bool ConFirmationWindow(string text, voqr voqr)
+    public bool ConFirmationWindow(string text, voqr voqr = null)
     {
         GameObject qrwindow = Instantiate(QRwindow);//二次确认窗口出现
         qrwindow.transform.SetParent(transform);
