@@ -123,7 +123,7 @@ public class GkManage : MonoBehaviour
             touchtime += Time.deltaTime;
             if (touchtime >= touchtimeLv)
             {
-                touchtime = 0;
+                touchtime -= touchtimeLv;
                 RaycastHit hit;
                 if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider.tag == "Enemy")
                 {

@@ -186,16 +186,16 @@ namespace UnityEngine
                 }
                 StepPhysics();
             }
-            if (Input.touched != null)
-            {
-                Input.touchleft -= Time.unscaledDeltaTime;
-            }
             foreach (MonoBehaviour b in Behaviours().Where(k => k.started && k.enabled).ToList())
             {
                 if (!b.destroyed && b.gameObject.activeInHierarchy)
                 {
                     Send(b, "Update");
                 }
+            }
+            if (Input.touched != null)
+            {
+                Input.touchleft -= Time.unscaledDeltaTime;
             }
             foreach (Coroutine c in coroutines.ToList())
             {
