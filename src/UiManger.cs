@@ -1177,6 +1177,7 @@ public class UiManger : MonoBehaviour
                     // continue button when none are left.
                     StageController.Instance.fuhuo--;
                     GkManage.GkInstance.Theworld = false;
+                    Jiesuan = false;
                     jixuid = 0;
                 }
                 break;
@@ -1200,6 +1201,7 @@ public class UiManger : MonoBehaviour
                     }
                     GameManager.Gmanager.hpnow = GameManager.Gmanager.MyHP;
                     GkManage.GkInstance.Theworld = false;
+                    Jiesuan = false;
                 }
                 break;
             default: break;

@@ -1,6 +1,8 @@
 // Stand-in for the TGSDK ad SDK: no ad service is reached. An ad is ready once PreloadAd has run;
-// ShowAd "plays" it at once and reports success, and the next ad is ready again.
+// ShowAd "plays" it at once and reports success at the next frame, as an SDK calls back after the
+// caller has gone on; the next ad is ready again.
 using System;
+using UnityEngine;
 
 namespace Together
 {
@@ -34,11 +36,11 @@ namespace Together
             if (failNext)
             {
                 failNext = false;
-                AdRewardFailedCallback?.Invoke("failed");
+                Player.Later(() => AdRewardFailedCallback?.Invoke("failed"));
             }
             else
             {
-                AdCompleteCallback?.Invoke("success");
+                Player.Later(() => AdCompleteCallback?.Invoke("success"));
             }
         }
 

@@ -20,6 +20,7 @@ namespace UnityEngine
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         private static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly List<Action> later = new List<Action>();
         internal static bool loading;
         internal static bool quit;
         internal static string nextscene;
@@ -108,6 +109,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Runs at the start of the next frame, as an outside SDK's callback.</summary>
+        public static void Later(Action call)
+        {
+            later.Add(call);
+        }
+
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
             Coroutine c = new Coroutine { owner = owner, routine = routine, methodname = name };
@@ -167,6 +174,11 @@ namespace UnityEngine
         {
             Time.time += Time.deltaTime;
             Time.unscaledTime += Time.unscaledDeltaTime;
+            foreach (Action call in later.ToList())
+            {
+                later.Remove(call);
+                call();
+            }
             foreach (MonoBehaviour b in Behaviours().ToList())
             {
                 if (!b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)
