@@ -149,8 +149,9 @@ public class StageController : MonoBehaviour
         }
         else
         {
+            BattleSelect(lvid);
             UiManger.UIInstance.ConFirmationWindow(GameManager.Gmanager.LocalizationString("ifcler") + " "
-                + GameManager.Gmanager.LocalizationString((string)stagelit[lvid]["name"]), new UiManger.Intqr(StageClier), lvid);
+                + GameManager.Gmanager.LocalizationString((string)battles["name"]), new UiManger.Intqr(StageClier), lvid);
         }
     }
     /// <summary>
