@@ -65,14 +65,19 @@ public class GkManageTests
     }
 
     [Fact]
-    public void LostFightShowsTheDefeatScreen()
+    public void ContactDamageLosesTheFight()
     {
         Play.Town();
+        CharacterManager.CmInstance.Cavate[0] = false;
         StageController.Instance.zerobattle = true;
         Play.Click("Canvas/Bottom/Battle");
         Play.Click("Canvas/Windows/Battle/List/0/Fight");
-        GameManager.Gmanager.hpnow = 0;
-        Player.Frame();
+        GameManager.Gmanager.hpnow = 5;
+        Player.Wait(8);
+        Assert.Equal(5, GameManager.Gmanager.hpnow);
+        Player.Wait(2);
+        Assert.True(GameManager.Gmanager.hpnow <= 0);
+        Assert.Equal(1, GkManage.GkInstance.BattleJD);
         Assert.Equal("战斗失败", Play.Text("Canvas/Result/Title/Text"));
         Assert.Equal("继续挑战 1", Play.Text("Canvas/Result/Continue/Text"));
         Assert.NotNull(GameObject.Find("Canvas/Result/LoseBack"));

@@ -137,6 +137,14 @@ public class TownTests
         Play.EndTalks();
         Assert.Contains(0, GkManage.GkInstance.BattIdList);
         Assert.True(StageController.Instance.zerobattle);
+
+        Play.Click("Canvas/Bottom/Chat");
+        Play.EndTalks();
+        Assert.Equal("tutorial1", tk.jctp.sprite.name);
+        Play.Click("Canvas/Tutorial");
+        Assert.Equal("tutorial2", tk.jctp.sprite.name);
+        Play.Click("Canvas/Tutorial");
+        Assert.Null(GameObject.Find("Canvas/Tutorial"));
     }
 
     [Fact]
@@ -197,5 +205,27 @@ public class TownTests
         Player.OpenScene("title");
         Player.Frame();
         Assert.Equal(4, File.ReadAllLines(file).Length);
+    }
+
+    [Fact]
+    public void DecorationsRun()
+    {
+        Play.Title();
+        Player.Frame();
+        Text name = ((Stargame)Object.FindObjectOfType(typeof(Stargame))).startui1.GetComponent<Text>();
+        Assert.Equal(6 * name.text.Length, name.mesh.Count);
+        Assert.Equal(255, name.mesh[0].color.r);
+        Assert.Equal(255, name.mesh[2].color.g);
+
+        Play.Town();
+        float angle = GameObject.Find("Sun").transform.eulerAngles.z;
+        Player.Wait(1);
+        Assert.NotEqual(angle, GameObject.Find("Sun").transform.eulerAngles.z);
+        Assert.InRange(GameObject.Find("Managers/StageController/Cloud").transform.localPosition.x, -1.39f, -1.33f);
+        StageController.Instance.bw.SetActive(true);
+        Player.Wait(3.5f);
+        Assert.NotNull(GameObject.Find("Canvas/Warning"));
+        Player.Wait(1);
+        Assert.Null(GameObject.Find("Canvas/Warning"));
     }
 }
