@@ -116,35 +116,30 @@ public class CharacterManager : MonoBehaviour
     public static int Upatk_gold(string key)
     {
         MoCharacter mc = CmInstance.McList[key];
-        long gold = mc.Upatk();
-        if (gold > 1)
-        {
-            GameManager.Gmanager.GoldConsumption(gold);
-            mc.Upgoldmgr(0);
-        }
-        return (int)gold;
+        return Upgold(mc, mc.Upatk(), 0);
     }
 
     public static int Uphit_gold(string key)
     {
         MoCharacter mc = CmInstance.McList[key];
-        long gold = mc.Uphit();
-        if (gold > 1)
-        {
-            GameManager.Gmanager.GoldConsumption(gold);
-            mc.Upgoldmgr(1);
-        }
-        return (int)gold;
+        return Upgold(mc, mc.Uphit(), 1);
     }
 
     public static int Upcrt_gold(string key)
     {
         MoCharacter mc = CmInstance.McList[key];
-        long gold = mc.Upcrt();
+        return Upgold(mc, mc.Upcrt(), 2);
+    }
+
+    /// <summary>
+    /// 0金币不足，1已到上限，其他为价格：扣除金币并提高下一次的价格
+    /// </summary>
+    private static int Upgold(MoCharacter mc, long gold, int type)
+    {
         if (gold > 1)
         {
             GameManager.Gmanager.GoldConsumption(gold);
-            mc.Upgoldmgr(2);
+            mc.Upgoldmgr(type);
         }
         return (int)gold;
     }
