@@ -46,6 +46,7 @@ public static class Play
         Loadsave.Sid = 1;
         Time.timeScale = 1;
         Player.errors = 0;
+        Player.quit = false;
     }
 
     /// <summary>Clicks through the talk on screen, and any window left open.</summary>

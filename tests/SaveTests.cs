@@ -111,4 +111,16 @@ public class SaveTests
         Assert.Equal(7200, Gm.Gamegold);
         Assert.Equal("离线收益 7,200G", Play.Confirm());
     }
+
+    [Fact]
+    public void SaveAndQuitWritesTheSlotInUseThenAsks()
+    {
+        Play.Town();
+        Gm.Gamegold = 42;
+        Slot(3, "SaveQuit");
+        Assert.Equal(42, Loadsave.Loadsavedata("1").gamemanager.Gamegold);
+        Assert.False(Player.quit);
+        Assert.Equal("是否退出游戏？", Play.Confirm());
+        Assert.True(Player.quit);
+    }
 }

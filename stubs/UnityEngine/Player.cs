@@ -22,7 +22,8 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         private static readonly List<Action> later = new List<Action>();
         internal static bool loading;
-        internal static bool quit;
+        /// <summary>Set by Application.Quit and the quit command: the loop ends.</summary>
+        public static bool quit;
         internal static string nextscene;
         /// <summary>How many exceptions the scripts have thrown.</summary>
         public static int errors;
@@ -337,13 +338,19 @@ namespace UnityEngine
             s.value = value;
         }
 
-        /// <summary>The renderer's stand-in: every active Text and Button with its path.</summary>
+        /// <summary>The renderer's stand-in: every active Text and Button with its path, and the
+        /// world objects that can be touched, in parentheses.</summary>
         public static void Screen()
         {
             foreach (GameObject go in SceneObjects(true))
             {
                 Button b = go.GetComponent<Button>();
                 Text t = go.GetComponent<Text>();
+                Collider c = go.GetComponent<Collider>();
+                if (c != null && c.enabled && go.tag == "Enemy")
+                {
+                    Out.WriteLine("(" + PathOf(go) + ")");
+                }
                 if (b != null)
                 {
                     Out.WriteLine("[" + PathOf(go) + "]" + (b.interactable ? string.Empty : " (off)"));
@@ -401,7 +408,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    Out.WriteLine("error: " + e.Message);
+                    Out.WriteLine("error: " + (e.InnerException ?? e).Message);
                     Debug.Log(e);
                 }
             }
