@@ -49,7 +49,7 @@ public static class Play
         Player.quit = false;
     }
 
-    /// <summary>Clicks through the talk on screen, and any window left open.</summary>
+    /// <summary>Clicks through the talk on screen until it ends.</summary>
     public static void EndTalks()
     {
         for (int i = 0; i < 50 && TalkManager.TKInstance.intalk; i++)
