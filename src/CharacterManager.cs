@@ -93,6 +93,7 @@ public class CharacterManager : MonoBehaviour
                     return;
                 }
                 GameManager.Gmanager.Gamegold -= vategold[n];
+                TalkManager.TKInstance.chunlook[n] = 0;
                 Addarmchara(n);
                 UiManger.UIInstance.RefreshCharer("0" + (n + 1));
                 return;

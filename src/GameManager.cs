@@ -718,7 +718,7 @@ public class GameManager
     {
         alchemylv++;
         alupgold += 50 + (long)(alupgold * 0.105);
-        double Lvup = atkgold * 0.78;
+        double Lvup = atkgold * 0.078;
         if (StatusManager.SManager.Airen)
         {
             Lvup = Lvup / 2;

@@ -114,8 +114,8 @@ public class Loadsave
         GameManager old = GameManager.Gmanager;
         GameManager gm = Copy(gamemanager);
         gm.Dispatchers = old.Dispatchers;
-        GameManager.Gmanager = gm;
         gm.Gamelanguage = old.Gamelanguage;
+        GameManager.Gmanager = gm;
         int sid;
         if (int.TryParse(id, out sid))
         {
@@ -188,8 +188,8 @@ public class Loadsave
             ui.ReShopItem(1);
         }
 
-        //离线收益，最多DaitimeMax秒
-        double seconds = (DateTime.Now - DateTime.Parse(timedate)).TotalSeconds;
+        //离线收益，最多DaitimeMax秒；新游戏的模板没有
+        double seconds = id == "Neo" ? 0 : (DateTime.Now - DateTime.Parse(timedate)).TotalSeconds;
         if (seconds > gm.DaitimeMax)
         {
             seconds = gm.DaitimeMax;

@@ -23,6 +23,9 @@ public class NewGift : MonoBehaviour
     {
         switch (i) {
             case 0:
+                // 与UseGiftTwo相同：先隐藏并记下已使用，取消窗口也不能再领一次
+                gameObject.SetActive(false);
+                GameManager.Gmanager.usegift = true;
                 GameManager.Gmanager.Gamegold += 40000;
                 // The prefix ++i both sets the next step and is the value handed to the window.
                 UiManger.UIInstance.ConFirmationWindow(GameManager.Gmanager.LocalizationString("get") + " " + 40000 + "G!!", new UiManger.Intqr(UseGift), ++i);

@@ -119,6 +119,7 @@ public static class Scenes
         StageController sc = Go("StageController", managers.transform).AddComponent<StageController>();
         StatusManager sm = Go("StatusManager", managers.transform).AddComponent<StatusManager>();
         TalkManager tk = Go("TalkManager", managers.transform).AddComponent<TalkManager>();
+        tk.tktype = 2;
 
         gk.nowenemyelist = new GameObject("Enemylistnow");
         GameObject player = new GameObject("Sixian");
@@ -255,6 +256,7 @@ public static class Scenes
         bottom.transform.Find("Bag").GetComponent<Button>().onClick.AddPersistentListener(ui, "ItemnubRe");
         bottom.transform.Find("Battle").GetComponent<Button>().onClick.AddPersistentListener(ui, "ReBattleWindos", 0);
         bottom.transform.Find("Skills").GetComponent<Button>().onClick.AddPersistentListener(ui, "SkillRE", 0);
+        ui.shangcheng.onClick.AddPersistentListener(ui, "ShopRE");
 
         // 角色窗口
         Transform ch = win["Chars"].transform;

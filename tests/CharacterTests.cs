@@ -29,6 +29,8 @@ public class CharacterTests
         Assert.Equal(2000, Gm.Gamegold);
         Assert.Equal("小桃", Play.Text("Canvas/Windows/Chars/Name"));
         Assert.Equal("mc1", GameObject.Find("Canvas/Windows/Chars/C02").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Play.Click("Canvas/Windows/Chars/C02");
+        Assert.Null(GameObject.Find("Canvas/QRwindow(Clone)"));
     }
 
     private static string ConfirmTwice()

@@ -47,6 +47,7 @@ public class SaveTests
         Assert.Equal(1, Gm.commandlv);
         Assert.Equal("Max HP 110", Play.Text("Canvas/TownUI/CommandCenter/Effect"));
         Assert.Equal("Saves", Play.Text("Canvas/Bottom/Saves/Label"));
+        Assert.StartsWith("Slot 2  LV0", Play.Text("Canvas/Windows/Saves/Slot2/Label"));
         Play.Click("Canvas/Bottom/Shop");
         Assert.NotNull(GameObject.Find("Canvas/Windows/Shop/Items/gift1(Clone)"));
         Play.Click("Canvas/Bottom/Setting");
@@ -77,6 +78,9 @@ public class SaveTests
         Play.Town();
         Gm.Gamegold = 700;
         CharacterManager.CmInstance.Cavate[3] = true;
+        Loadsave neo = Loadsave.Loadsavedata("Neo");
+        neo.timedate = DateTime.Now.AddHours(-5).ToString("o");
+        neo.SaveGame(neo);
         Slot(2, "NewGame");
         Assert.Equal("开始新游戏？", Play.Confirm());
         Assert.Equal(0, Gm.Gamegold);
@@ -92,9 +96,15 @@ public class SaveTests
         Gm.Gamegold = 333;
         Slot(3, "Save");
         Gm.Gamegold = 111;
+        TalkManager.TKInstance.chunlook[1] = 1;
+        TalkManager.TKInstance.mstalkid.Add("ts_3");
         Slot(1, "Save");
         Restart();
         Assert.InRange(Gm.Gamegold, 111, 120);
+        Play.Click("Canvas/Bottom/Chars");
+        Play.Click("Canvas/Windows/Chars/C02");
+        Play.EndTalks();
+        Assert.Equal(new[] { "ts_3" }, TalkManager.TKInstance.mstalkid.ToArray());
     }
 
     [Fact]

@@ -93,6 +93,8 @@ public class TownTests
         Play.Confirm();
         Play.Confirm();
         Play.Click("Canvas/Windows/Shop/Items/gift1(Clone)/Open");
+        Assert.Null(GameObject.Find("Canvas/Windows/Shop/Items/gift1(Clone)"));
+        Assert.True(Gm.usegift);
         for (int i = 0; i < 8; i++)
         {
             Assert.StartsWith("获得", Play.Confirm());
