@@ -28,7 +28,13 @@ public static class Scenes
         {
             Resources.Add(blank, new GameObject(Path.GetFileName(blank)));
         }
-        Resources.Load<GameObject>("Prefab/gunsj1").AddComponent<AnimEvents>();
+        GameObject gunsj = Resources.Load<GameObject>("Prefab/gunsj1");
+        gunsj.AddComponent<AnimEvents>();
+        // 动画：1秒时在右边生成下一个，2秒时删除自己
+        Animator gunanim = gunsj.AddComponent<Animator>();
+        gunanim.length = 2;
+        gunanim.events.Add(new AnimationEvent { time = 1, functionName = "Scsx" });
+        gunanim.events.Add(new AnimationEvent { time = 2, functionName = "Dethis" });
         Damage();
         Gift();
         Coupon();
@@ -158,6 +164,7 @@ public static class Scenes
         }
         new GameObject("Sun").AddComponent<Rogta>();
         Go("Cloud", sc.transform).AddComponent<Weiyi>().transform.localPosition = new Vector3(-1.36f, 2, 0);
+        Object.Instantiate(Resources.Load<GameObject>("Prefab/gunsj1"), new Vector3(-6.4f, 3, 0), Quaternion.identity);
 
         GameObject canvas = new GameObject("Canvas");
         UiManger ui = canvas.AddComponent<UiManger>();

@@ -229,5 +229,12 @@ public class TownTests
         Assert.NotNull(GameObject.Find("Canvas/Warning"));
         Player.Wait(1);
         Assert.Null(GameObject.Find("Canvas/Warning"));
+
+        AnimEvents gun = (AnimEvents)Object.FindObjectOfType(typeof(AnimEvents));
+        float x = gun.transform.position.x;
+        Player.Wait(1);
+        AnimEvents next = (AnimEvents)Object.FindObjectOfType(typeof(AnimEvents));
+        Assert.True(gun == null);
+        Assert.Equal(x + 2.8f, next.transform.position.x, 3);
     }
 }

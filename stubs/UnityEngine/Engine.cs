@@ -189,11 +189,48 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Every state lasts one second of game time.</summary>
+    /// <summary>A clip event: when the clip passes time (seconds, after 0), functionName is sent
+    /// to the object's scripts.</summary>
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
+
+    /// <summary>Every state lasts one second of game time. The object's own clip runs from the
+    /// start for length seconds, looping if asked, and sends its events.</summary>
     public class Animator : Behaviour
     {
         private string state = string.Empty;
         private float since;
+        public float length = 1;
+        public bool loop;
+        public List<AnimationEvent> events = new List<AnimationEvent>();
+        private float played;
+
+        /// <summary>One frame of the clip: the events it passes are sent.</summary>
+        internal void Step()
+        {
+            float from = played;
+            played += Time.deltaTime;
+            Send(from, Math.Min(played, length));
+            if (loop && played >= length)
+            {
+                played -= length;
+                Send(0, played);
+            }
+        }
+
+        private void Send(float from, float to)
+        {
+            foreach (AnimationEvent e in events.Where(k => k.time > from && k.time <= to).ToList())
+            {
+                foreach (MonoBehaviour b in gameObject.components.OfType<MonoBehaviour>().ToList())
+                {
+                    Player.Send(b, e.functionName);
+                }
+            }
+        }
 
         public void Play(string stateName)
         {

@@ -44,7 +44,7 @@ namespace UnityEngine
             return m;
         }
 
-        private static void Send(MonoBehaviour b, string name, params object[] args)
+        internal static void Send(MonoBehaviour b, string name, params object[] args)
         {
             MethodInfo m = Message(b.GetType(), name);
             if (m != null && m.GetParameters().Length == args.Length)
@@ -170,7 +170,7 @@ namespace UnityEngine
         }
 
         /// <summary>One frame of 0.02 s: Start, a fixed step (none while the clock is stopped),
-        /// triggers, Update, coroutines, then what was destroyed and a scene to load.</summary>
+        /// triggers, Update, clip events, coroutines, then what was destroyed and a scene to load.</summary>
         public static void Frame()
         {
             Time.time += Time.deltaTime;
@@ -205,6 +205,10 @@ namespace UnityEngine
                 {
                     Send(b, "Update");
                 }
+            }
+            foreach (Animator a in SceneObjects(true).SelectMany(g => g.components.OfType<Animator>()).Where(k => k.enabled && k.events.Count > 0).ToList())
+            {
+                a.Step();
             }
             if (Input.touched != null)
             {
