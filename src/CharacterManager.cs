@@ -47,10 +47,10 @@ public class CharacterManager : MonoBehaviour
 
     void Update()
     {
-        //每个拥有的角色按攻击间隔攻击最前面的敌人
+        //每个拥有的角色按攻击间隔攻击最前面的敌人，时间冻结时不攻击
         for (int i = 0; i <= 6; i++)
         {
-            if (!Cavate[i])
+            if (!Cavate[i] || GkManage.GkInstance.Theworld)
             {
                 continue;
             }

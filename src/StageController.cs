@@ -239,6 +239,16 @@ public class StageController : MonoBehaviour
                 break;
             // 第一章 第二个事件
             case 5:
+                TalkManager.TKInstance.chunlook[2] = 1;
+                break;
+            case 7:
+                TalkManager.TKInstance.chunlook[3] = 1;
+                break;
+            case 8:
+                TalkManager.TKInstance.chunlook[4] = 1;
+                break;
+            case 9:
+                TalkManager.TKInstance.chunlook[5] = 1;
                 break;
             // 第二章 第一个事件
             case 10:
@@ -357,6 +367,12 @@ public class StageController : MonoBehaviour
         // reward.
         clearid.Add((int)battles["lvid"]);
         StageEvent((int)battles["lvid"]);
+        // 最后一关和无尽关卡首通时，开放下一个无尽关卡
+        if ((int)battles["lvid"] >= stagelit.Count - 1)
+        {
+            gkxs[5] = true;
+            GkManage.GkInstance.BattIdList.Add((int)battles["lvid"] < 100 ? 101 : (int)battles["lvid"] + 1);
+        }
     }
     public void Battlelose()
     {

@@ -97,4 +97,20 @@ public class DataTests
             Assert.Equal("0", (string)s["spr"]);
         }
     }
+
+    [Fact]
+    public void EveryStageEventSitsOnceOnATalkThatPlayReachesAndEachOpensOneStage()
+    {
+        // The talks the game itself queues or plays: Tevent 1 and 4, StageEvent 0, 10 and 11, members
+        // joining, explore levels 3 and 6, and the party checks of Tevent 14, 6 and 19 passed.
+        string[] reached = { "ms_0", "ms_2", "ts_1", "ts_2", "ts_8", "ts_3", "zx_2", "zx_1", "zx_3", "zx_6", "zx_8", "zx_15",
+            "ts_6", "zx_4", "ms_3", "ms_4", "ms_15", "ms_6", "ms_22" };
+        int[] stageevents = new[] { 3, 4, 6 }.Concat(Enumerable.Range(11, 16)).ToArray();
+        Dictionary<string, int> events = Talk.Where(t => t.Key.EndsWith("_1") && t.Value.ContainsKey("event"))
+            .ToDictionary(t => t.Key[..^2], t => (int)t.Value["event"]);
+        Assert.Equal(stageevents, reached.Select(id => events[id]).Where(stageevents.Contains).OrderBy(e => e));
+        Assert.Equal(new[] { 6, 14, 19 }, new[] { "ms_5", "ms_14", "ms_21" }.Select(id => events[id]));
+        Assert.Equal(reached.Length + 3, events.Count(t => stageevents.Contains(t.Value)));
+        Assert.Equal(stageevents.Length, Stages.Count);
+    }
 }

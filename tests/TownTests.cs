@@ -130,15 +130,19 @@ public class TownTests
         Assert.Equal(2, tk.nextid);
         Play.EndTalks();
         Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(new[] { 0 }, GkManage.GkInstance.BattIdList.ToArray());
+        Assert.True(StageController.Instance.zerobattle);
 
         Play.Click("Canvas/Bottom/Chat");
         Play.EndTalks();
-        Assert.Equal(new[] { "ts_7", "ms_2", "ts_1", "ts_8" }, tk.qtalkid.ToArray());
+        Assert.Equal(new[] { "ts_8", "ts_7", "ms_2", "ts_1" }, tk.qtalkid.ToArray());
         Assert.Equal(new[] { "ts_2" }, tk.mstalkid.ToArray());
         Play.Click("Canvas/Bottom/Story");
         Play.EndTalks();
-        Assert.Contains(0, GkManage.GkInstance.BattIdList);
-        Assert.True(StageController.Instance.zerobattle);
+        Assert.Equal(new[] { 0, 1 }, GkManage.GkInstance.BattIdList.ToArray());
+
+        Play.Click("Canvas/Bottom/Chat");
+        Play.EndTalks();
 
         Play.Click("Canvas/Bottom/Chat");
         Play.EndTalks();
