@@ -246,9 +246,9 @@ public class GameManager
 
     public void LangugeRe()
     {
-         // Only the exact culture name "en" selects English. Every other name falls back to
-         // Chinese.
-         string nowLanguage = CultureInfo.InstalledUICulture.Name;
+         // Any English culture ("en", "en-US" …) selects English. Every other language falls
+         // back to Chinese.
+         string nowLanguage = CultureInfo.InstalledUICulture.TwoLetterISOLanguageName;
          if (nowLanguage == "en")
          {
              gamelanguage = Language.en;

@@ -146,14 +146,16 @@ public class MoCharacter {
                 return 0;
             } else {
                 mhit += zhit;
-                // The rounded value is discarded, so mhit is left unrounded.
-                double.Parse(mhit.ToString("f5"));
+                // Rounded to five decimals so that float error doesn't build up.
+                mhit = double.Parse(mhit.ToString("f5"));
                 hlv += 1;
             }
         } else {
             mhit = 0.26;
             return 1;
         }
+        // The price charged is the one checked above, even when the step and price reset below.
+        long ghitnow = ghitl;
         if (hlv % 10 == 0) {
             // Every tenth level the step is scaled to 80%; zhit is negative, so the step shrinks
             // toward zero.
@@ -169,7 +171,7 @@ public class MoCharacter {
             }
             zhit = double.Parse(zhitj.ToString("f4"));
         }
-        return ghitl;
+        return ghitnow;
     }
 
     // 计算暴击点的话是每次突破按照增加量的20%增加一次。

@@ -838,7 +838,7 @@ public class TalkManager : MonoBehaviour
 			if (cl[nub].ToString() == "<")
 			{
 				taktime += charnub[charid] * tpyeInterval;
-				for (int ch = 0; ch <= charnub[charid]; ch++)
+				for (int ch = 0; ch < charnub[charid]; ch++)
 				{
 					takltext.text += cl[nub];
 					nub++;
@@ -1063,6 +1063,12 @@ public class UILocalization : MonoBehaviour
 			type = "image";
 			GameManager.Gmanager.Dispatchers += OnLanguageChange;
 		}
+	}
+
+	// 销毁时取消订阅，已销毁的组件不再收到语言切换
+	void OnDestroy()
+	{
+		GameManager.Gmanager.Dispatchers -= OnLanguageChange;
 	}
 
 

@@ -915,8 +915,8 @@ public class UiManger : MonoBehaviour
         
         if (add)
         {
-            // Cycles through two languages, values 0 and 1. Past either end it wraps to ch, so
-            // both directions end up as a two-way toggle.
+            // Cycles through two languages, values 0 and 1. Past either end it wraps to the
+            // other one, so both directions end up as a two-way toggle.
             if ((int)GameManager.Gmanager.Gamelanguage >= 1)
             {
                 GameManager.Gmanager.Gamelanguage = GameManager.Language.ch;
@@ -930,7 +930,7 @@ public class UiManger : MonoBehaviour
         {
             if ((int)GameManager.Gmanager.Gamelanguage <= 0)
             {
-                GameManager.Gmanager.Gamelanguage = GameManager.Language.ch;
+                GameManager.Gmanager.Gamelanguage = GameManager.Language.en;
             }
             else
             {
@@ -1060,7 +1060,7 @@ public class UiManger : MonoBehaviour
         // Clears iffb so the gold doubling button can be tried again after a failed ad.
         iffb = false;//广告播放失败之后要把判定恢复原始
         adtype =0;
-        ConFirmationWindow("adlost", null);
+        ConFirmationWindow(GameManager.Gmanager.LocalizationString("adlost"), null);
     }
 
 

@@ -76,7 +76,8 @@ public class WarningEs : MonoBehaviour
 
     void Alphaset()
     {
-        if (ugm[4].GetComponent<Image>().color.a >= 0.4f)
+        // CrossFadeAlpha fades the renderer's alpha, not the colour: bright fades to dim, dim back.
+        if (ugm[4].GetComponent<Image>().canvasRenderer.GetAlpha() > 0.4f)
         {
             for (int j=0; j<=4; j++)
             {

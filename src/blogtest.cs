@@ -21,10 +21,15 @@ public class blogtest : MonoBehaviour
         {
             //如果不存在存储的txt文件，则创建一个
             StreamWriter w = fileInfo.CreateText();
+            w.Close();
             // The path uses the Android APK jar:file URL form.
             string path = "jar:file://" + Application.dataPath+ "!/assets/oldjson.txt";
             // 读取JSON文本文件
             WWW www = new WWW(path);
+            // 等待读取完成，之前bytes是空的
+            while (!www.isDone)
+            {
+            }
             string jsonString;
             // UTF8是带BOM的文件，Unity自动读取会识别BOM导致乱码，跳过开头的3个字节
             jsonString = Encoding.UTF8.GetString(www.bytes, 3, www.bytes.Length - 3);

@@ -78,7 +78,7 @@ public class AdTests
         Play.Click("Canvas/Bottom/Shop");
         TGSDK.FailNextAd();
         Play.Click("Canvas/Windows/Shop/AdDiamond");
-        Assert.Equal("adlost", Play.Confirm());
+        Assert.Equal("广告播放失败", Play.Confirm());
         Assert.False(UiManger.UIInstance.DmCD);
         Assert.Equal(0, UiManger.UIInstance.adtype);
     }

@@ -27,6 +27,12 @@ public class TownTests
         Assert.Equal("金币或道具不足，是否花费4钻石升级？", Play.Confirm());
         Assert.Equal(3, Gm.commandlv);
         Assert.Equal(0, Gm.Gamegold);
+
+        // Kill gold grows by 7.8% with diamonds too.
+        Gm.atkgold = 100;
+        Play.Click("Canvas/TownUI/AlchemyInstitute/Up");
+        Play.Confirm();
+        Assert.Equal(109, Gm.atkgold);
     }
 
     [Fact]
@@ -123,6 +129,12 @@ public class TownTests
         string typed = Play.Text("Canvas/Talk/Line");
         Assert.True(typed.Length > 0 && typed.Length < tk.content.Length);
         Assert.False(GameObject.Find("Canvas/Talk/Next") != null);
+        // The tagged span comes in one go; the character after it waits for its own turn.
+        while (!Play.Text("Canvas/Talk/Line").Contains("</color>"))
+        {
+            Player.Frame();
+        }
+        Assert.EndsWith("小镇</color>", Play.Text("Canvas/Talk/Line"));
         Play.Click("Canvas/Talk");
         Assert.Equal("欢迎来到<color=#FF5A5AFF>小镇</color>。", Play.Text("Canvas/Talk/Line"));
         Assert.True(GameObject.Find("Canvas/Talk/Next") != null);

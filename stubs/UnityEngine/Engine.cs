@@ -358,13 +358,24 @@ namespace UnityEngine
 
     public class WWW
     {
-        public byte[] bytes;
+        private readonly System.Threading.Tasks.Task<byte[]> load;
 
-        /// <summary>Reads a file: "jar:file://X!/Y" is the file X/Y.</summary>
+        /// <summary>Reads a file in the background: "jar:file://X!/Y" is the file X/Y.</summary>
         public WWW(string url)
         {
             string path = url.Replace("jar:file://", string.Empty).Replace("file://", string.Empty).Replace("!/", "/");
-            bytes = File.ReadAllBytes(path);
+            load = System.Threading.Tasks.Task.Run(() => File.ReadAllBytes(path));
+        }
+
+        public bool isDone
+        {
+            get { return load.IsCompleted; }
+        }
+
+        /// <summary>Empty until the read is done.</summary>
+        public byte[] bytes
+        {
+            get { return isDone ? load.Result : new byte[0]; }
         }
 
         public string text

@@ -285,6 +285,10 @@ namespace UnityEngine
             transform.SetParent(null);
             foreach (Component c in components)
             {
+                if (c is MonoBehaviour b)
+                {
+                    Player.Send(b, "OnDestroy");
+                }
                 c.destroyed = true;
             }
             destroyed = true;

@@ -99,6 +99,22 @@ namespace UnityEngine
         public Vector3 position;
         public Color32 color;
     }
+
+    /// <summary>Shows a Graphic: GetAlpha is the alpha that CrossFadeAlpha fades.</summary>
+    public class CanvasRenderer
+    {
+        private readonly UI.Graphic graphic;
+
+        internal CanvasRenderer(UI.Graphic graphic)
+        {
+            this.graphic = graphic;
+        }
+
+        public float GetAlpha()
+        {
+            return graphic.alpha;
+        }
+    }
 }
 
 namespace UnityEngine.UI
@@ -123,6 +139,11 @@ namespace UnityEngine.UI
                 float k = fadetime <= 0 ? 1 : Math.Min(1, (now - fadestart) / fadetime);
                 return fadefrom + (fadeto - fadefrom) * k;
             }
+        }
+
+        public CanvasRenderer canvasRenderer
+        {
+            get { return new CanvasRenderer(this); }
         }
 
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
