@@ -131,7 +131,7 @@ namespace UnityEngine.UI
         private float fadetime;
         private bool fadereal;
 
-        public float alpha
+        internal float alpha
         {
             get
             {
