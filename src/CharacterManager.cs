@@ -29,7 +29,7 @@ public class CharacterManager : MonoBehaviour
     public bool exCharacter = false;//额外角色
     public long[] vategold = { 0, 3000, 20000, 60000, 150000, 400000 };//招募费用
     public AudioSource[] atkse;//攻击音效
-    public bool audiodudang = false;//存档读取完毕
+    public bool dudang = false;//存档读取完毕
     public List<string> chtalkid;//角色闲话
     private float[] atktime = new float[7];
 

@@ -374,7 +374,7 @@ public class GameManager
 
 
 
-    public void AudioLoad()
+    public void LoadNewestSave()
     {
         List<int> loadsavenub = new List<int>();
         if (save[0] != null)

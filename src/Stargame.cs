@@ -21,10 +21,10 @@ public class Stargame : MonoBehaviour
     AsyncOperation async; //用来异步加载场景
     private void Start()
     {
-        StartCoroutine(PlayerAttack()); // 协成
+        StartCoroutine(PlayLogo()); // 协成
     }
 
-    IEnumerator PlayerAttack() //播放logo
+    IEnumerator PlayLogo() //播放logo
     {
         startui1.SetActive(false);
         loding.SetActive(false);

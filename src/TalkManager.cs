@@ -128,17 +128,17 @@ public class TalkManager : MonoBehaviour
 
     void Update()
     {
-		if (!CharacterManager.CmInstance.audiodudang)
+		if (!CharacterManager.CmInstance.dudang)
         {
 			GameManager.Gmanager.NewGameSave();
 
-			GameManager.Gmanager.AudioLoad();
-			CharacterManager.CmInstance.audiodudang = true;
+			GameManager.Gmanager.LoadNewestSave();
+			CharacterManager.CmInstance.dudang = true;
 		}
-		// On the first frame with audio loaded, ms_0 plays directly. tktype 2 means TalkEnd
+		// On the first frame with the saves loaded, ms_0 plays directly. tktype 2 means TalkEnd
 		// removes nothing from either queue. On the next frame, MS == 1 queues ms_1 into the
 		// normal list.
-		if (MS == 0&& CharacterManager.CmInstance.audiodudang)
+		if (MS == 0&& CharacterManager.CmInstance.dudang)
         {
 			tktype = 2;
 			MS++;
