@@ -79,11 +79,11 @@ using LitJson;
             // stage's battlelv.
             if (!GkManage.GkInstance.Battle)
             {
-                EmemyAutoGrow();
+                EnemyAutoGrow();
             }
             else
             {
-                EmemyAutoGrow(GkManage.GkInstance.battlelv);
+                EnemyAutoGrow(GkManage.GkInstance.battlelv);
             }
         }
 
@@ -129,15 +129,15 @@ using LitJson;
         ToString();
         }
 
-        public void EmemyAutoGrow()
+        public void EnemyAutoGrow()
         {
-            EmemyAutoGrow(GameManager.Gmanager.Explorelv);
+            EnemyAutoGrow(GameManager.Gmanager.Explorelv);
         }
 
         /// <summary>
         /// 敌人自动成长
         /// </summary>
-        public void EmemyAutoGrow(int btlv)
+        public void EnemyAutoGrow(int btlv)
         {
             // Growth steps once per full growjg levels, so growjg must be non-zero. For example,
             // with btlv 25 and growjg 10, jd is 2 and castparm is 1 + 1*10*20/33 ≈ 7.06, which
@@ -177,7 +177,7 @@ using LitJson;
             // Attack grows linearly rather than by fdgrow. For example, at btlv 20 it is
             // multiplied by 4.
             eatk = (int)(eatk * (1+ btlv * 0.15f));
-            // Experience always grows with Explorelv, even when EmemyAutoGrow was called with
+            // Experience always grows with Explorelv, even when EnemyAutoGrow was called with
             // battlelv. For example, dzc 40 at Explorelv 80 becomes 40 + 80 = 120.
             dzc += (int)(((float)GameManager.Gmanager.Explorelv * dzc) / 40);
         }
@@ -837,7 +837,7 @@ using LitJson;
         }
 
 
-        public void AtkDmige(int hurt,int type)
+        public void AtkDamage(int hurt,int type)
         {
 
             Vector3 wavexu = gameObject.transform.position;

@@ -244,7 +244,7 @@ public class GameManager
         set { dispatchers = value; }
     }
 
-    public void LangugeRe()
+    public void LanguageRe()
     {
          // Any English culture ("en", "en-US" …) selects English. Every other language falls
          // back to Chinese.
@@ -331,7 +331,7 @@ public class GameManager
     {
         // When a "Neo" template save exists, the new game starts from it with MS reset to 0.
         // Otherwise the town scene loads with the current state.
-        if (File.Exists(Loadsave.PathURL2 + "/SaveDataNeo.sd"))
+        if (File.Exists(Loadsave.SavePath + "/SaveDataNeo.sd"))
         {
             Loadsave Newsave = Loadsave.Loadsavedata("Neo");
             Newsave.LoadGame();
@@ -352,7 +352,7 @@ public class GameManager
     public bool NewGameSave()
     {
         int fnb = 0;
-        if (File.Exists(Loadsave.PathURL2 + "/SaveDataNeo.sd"))
+        if (File.Exists(Loadsave.SavePath + "/SaveDataNeo.sd"))
         {
         fnb = 1;
         }
@@ -429,9 +429,9 @@ public class GameManager
         // so to pick up a rewritten file, null that slot first.
         if (save[0] == null)
         {
-            if (File.Exists(Loadsave.PathURL2 + "/SaveData1.sd"))
+            if (File.Exists(Loadsave.SavePath + "/SaveData1.sd"))
             {
-                StreamReader sr = new StreamReader(Loadsave.PathURL2 + "/SaveData1.sd");
+                StreamReader sr = new StreamReader(Loadsave.SavePath + "/SaveData1.sd");
                 sr.Close();
                 save[0] = Loadsave.Loadsavedata("1");
             }
@@ -443,10 +443,10 @@ public class GameManager
         }
         if (save[1] == null)
         {
-            if (File.Exists(Loadsave.PathURL2 + "/SaveData2.sd"))
+            if (File.Exists(Loadsave.SavePath + "/SaveData2.sd"))
             {
 
-                StreamReader sr2 = new StreamReader(Loadsave.PathURL2 + "/SaveData2.sd");
+                StreamReader sr2 = new StreamReader(Loadsave.SavePath + "/SaveData2.sd");
                 sr2.Close();
                 save[1] = Loadsave.Loadsavedata("2");
             }
@@ -457,9 +457,9 @@ public class GameManager
         }
         if (save[2] == null)
         {
-            if (File.Exists(Loadsave.PathURL2 + "/SaveData3.sd"))
+            if (File.Exists(Loadsave.SavePath + "/SaveData3.sd"))
             {
-                StreamReader sr3 = new StreamReader(Loadsave.PathURL2 + "/SaveData3.sd");
+                StreamReader sr3 = new StreamReader(Loadsave.SavePath + "/SaveData3.sd");
                 sr3.Close();
                 save[2] = Loadsave.Loadsavedata("3");
             }
@@ -781,10 +781,10 @@ public class GameManager
             return jsonObject;
     }
     
-    public static string Datapash(string namepash)
+    public static string Datapath(string namepath)
     {
         // Builds a jar:file URL into the application's packaged assets folder.
-        string path = "jar:file://" + Application.dataPath + "!/assets/" +namepash;
+        string path = "jar:file://" + Application.dataPath + "!/assets/" + namepath;
         return path;
     }
     

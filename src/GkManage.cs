@@ -110,7 +110,7 @@ public class GkManage : MonoBehaviour
         ejson = GameManager.DatJson("EnemyTable");
         if (!languageset)
         {
-            GameManager.Gmanager.LangugeRe();
+            GameManager.Gmanager.LanguageRe();
             languageset = true;
         }
     }

@@ -4,14 +4,14 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// 存档：游戏当前状态的快照，保存在 PathURL2/SaveData{id}.sd
+/// 存档：游戏当前状态的快照，保存在 SavePath/SaveData{id}.sd
 /// </summary>
 [Serializable]
 public class Loadsave
 {
     public static int Sid = 1;//当前使用的存档
 
-    public static string PathURL2
+    public static string SavePath
     {
         get { return Application.persistentDataPath; }
     }
@@ -97,13 +97,13 @@ public class Loadsave
 
     public void SaveGame(Loadsave save)
     {
-        Directory.CreateDirectory(PathURL2);
-        File.WriteAllText(PathURL2 + "/SaveData" + save.id + ".sd", JsonUtility.ToJson(save));
+        Directory.CreateDirectory(SavePath);
+        File.WriteAllText(SavePath + "/SaveData" + save.id + ".sd", JsonUtility.ToJson(save));
     }
 
     public static Loadsave Loadsavedata(string id)
     {
-        return JsonUtility.FromJson<Loadsave>(File.ReadAllText(PathURL2 + "/SaveData" + id + ".sd"));
+        return JsonUtility.FromJson<Loadsave>(File.ReadAllText(SavePath + "/SaveData" + id + ".sd"));
     }
 
     /// <summary>

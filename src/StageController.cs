@@ -67,7 +67,7 @@ public class StageController : MonoBehaviour
                 Battlelose();
             }
             time += Time.deltaTime;
-            Enenmybattle();
+            Enemybattle();
         }
         // The BGM fades in at about half a unit of volume per real second, so timescale does not
         // affect it.
@@ -380,7 +380,7 @@ public class StageController : MonoBehaviour
         bw.SetActive(false);
         UiManger.UIInstance.Clearing(false);
     }
-    public void Enenmybattle()
+    public void Enemybattle()
     {
         // timenum picks which enemy and which spawn delay come next, cycling through the list.
         int timenum = enemynub % battles["enemy"].Count;
