@@ -95,7 +95,7 @@ public class GameManager
         {
             gamelanguage = value;
             Dispatchers.Invoke();
-            UiManger.UIInstance.languagetext.text = LocalizationString(Language.GetName(Gamelanguage.GetType(), Gamelanguage));
+            UiManger.UIInstance.languagetext.text = LocalizationString(Gamelanguage.ToString());
         }
     }
 
@@ -170,8 +170,7 @@ public class GameManager
     {
         get
         {
-            int hp = myHP + commandlv * 10;
-            return hp;
+            return myHP + commandlv * 10;
         }
     }
 
@@ -351,25 +350,10 @@ public class GameManager
     /// </summary>
     public bool NewGameSave()
     {
-        int fnb = 0;
-        if (File.Exists(Loadsave.SavePath + "/SaveDataNeo.sd"))
-        {
-        fnb = 1;
-        }
-        else
-        {
-        fnb = -1;
-        }
+        bool existed = File.Exists(Loadsave.SavePath + "/SaveDataNeo.sd");
         Loadsave Newsave = new Loadsave("Neo");
         Newsave.SaveGame(Newsave);
-        if (fnb == 1)
-        {
-            return true;
-        }
-        else
-        {
-            return false;
-        }
+        return existed;
     }
 
 
@@ -431,8 +415,6 @@ public class GameManager
         {
             if (File.Exists(Loadsave.SavePath + "/SaveData1.sd"))
             {
-                StreamReader sr = new StreamReader(Loadsave.SavePath + "/SaveData1.sd");
-                sr.Close();
                 save[0] = Loadsave.Loadsavedata("1");
             }
             else
@@ -446,8 +428,6 @@ public class GameManager
             if (File.Exists(Loadsave.SavePath + "/SaveData2.sd"))
             {
 
-                StreamReader sr2 = new StreamReader(Loadsave.SavePath + "/SaveData2.sd");
-                sr2.Close();
                 save[1] = Loadsave.Loadsavedata("2");
             }
             else
@@ -459,8 +439,6 @@ public class GameManager
         {
             if (File.Exists(Loadsave.SavePath + "/SaveData3.sd"))
             {
-                StreamReader sr3 = new StreamReader(Loadsave.SavePath + "/SaveData3.sd");
-                sr3.Close();
                 save[2] = Loadsave.Loadsavedata("3");
             }
             else
@@ -497,8 +475,7 @@ public class GameManager
         // A missing key throws KeyNotFoundException, so every key used in UI text must exist in
         // the Localization resource.
         JsonData nodes = Localization[lkey];
-        string s = (string) nodes[Lsystem];
-        return s;
+        return (string) nodes[Lsystem];
     }
 
     public Sprite LocalizationSprite(string name)
@@ -524,8 +501,7 @@ public class GameManager
         }
         // The language code is appended directly to the name. For example, name "logo" in English
         // loads "pictures/logoen". The result is null if no such sprite exists.
-        Sprite s = Resources.Load("pictures/"+name+Lsystem,typeof(Sprite))as Sprite;
-        return s;
+        return Resources.Load("pictures/"+name+Lsystem,typeof(Sprite))as Sprite;
     }
 
 
@@ -770,22 +746,19 @@ public class GameManager
              TextAsset jsonData = Resources.Load(jsonname) as TextAsset;
              // Resources.Load returns null for a missing asset, and the next line then throws. The
              // root JSON must be an object keyed by string.
-             Dictionary<string,JsonData> jsonObject = JsonMapper.ToObject<Dictionary<string,JsonData>>(new JsonReader(jsonData.text));
-             return jsonObject;
+             return JsonMapper.ToObject<Dictionary<string,JsonData>>(new JsonReader(jsonData.text));
      }
     
     public static List<JsonData> ListJson(string jsonname)
     {
             TextAsset jsonData = Resources.Load(jsonname) as TextAsset;
-            List<JsonData> jsonObject = JsonMapper.ToObject<List<JsonData>>(new JsonReader(jsonData.text));
-            return jsonObject;
+            return JsonMapper.ToObject<List<JsonData>>(new JsonReader(jsonData.text));
     }
     
     public static string Datapath(string namepath)
     {
         // Builds a jar:file URL into the application's packaged assets folder.
-        string path = "jar:file://" + Application.dataPath + "!/assets/" + namepath;
-        return path;
+        return "jar:file://" + Application.dataPath + "!/assets/" + namepath;
     }
     
 }

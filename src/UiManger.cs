@@ -274,7 +274,7 @@ public class UiManger : MonoBehaviour
             UpdataFacilitiestext(i);
         }
         RefreshCharer(mostr);
-        languagetext.text = GameManager.Gmanager.LocalizationString(System.Enum.GetName(GameManager.Gmanager.Gamelanguage.GetType(), GameManager.Gmanager.Gamelanguage));
+        languagetext.text = GameManager.Gmanager.LocalizationString(GameManager.Gmanager.Gamelanguage.ToString());
 
         Intown = true;
         Bottombtn();
@@ -707,7 +707,6 @@ public class UiManger : MonoBehaviour
                 GameManager.Gmanager.Gamediamonds += 5000;//加测试钻石
                 break;
         }
-        return ;
     }
     /// <summary>
     /// 还原优惠券与礼包购买
@@ -937,7 +936,7 @@ public class UiManger : MonoBehaviour
                 GameManager.Gmanager.Gamelanguage -= 1;
             }
         }
-        languagetext.text = GameManager.Gmanager.LocalizationString(System.Enum.GetName(GameManager.Gmanager.Gamelanguage.GetType(), GameManager.Gmanager.Gamelanguage));
+        languagetext.text = GameManager.Gmanager.LocalizationString(GameManager.Gmanager.Gamelanguage.ToString());
         for (int i = 0; i <= 5; i++)
         {
             UpdataFacilitiestext(i);
@@ -1025,8 +1024,7 @@ public class UiManger : MonoBehaviour
                 break;
             case 2:
                 Text jstext = jiesuanwin.transform.GetChild(7).GetComponent<Text>();
-                string tt = jstext.text;
-                jstext.text = tt + "+" + StageController.Instance.goldnublj +GameManager.Gmanager.LocalizationString("jcfb");
+                jstext.text += "+" + StageController.Instance.goldnublj +GameManager.Gmanager.LocalizationString("jcfb");
                 GameManager.Gmanager.Gamegold += StageController.Instance.goldnublj;
                 // Hides the doubling button so the gold bonus is granted only once per result
                 // screen.
@@ -1503,11 +1501,8 @@ public class UiManger : MonoBehaviour
         charimag[id1 + 6].SetActive(true);//播放语音
         mostr = monub;
         MoCharacter mc = CharacterManager.CmInstance.McList["mc_" + mostr];
-        string mc_0names = GameManager.Gmanager.LocalizationString(mc.name);
-        string mc_0infs = GameManager.Gmanager.LocalizationString("mcin" + mc.mint);
-
-        charertext[0].text = mc_0names;
-        charertext[1].text = mc_0infs;
+        charertext[0].text = GameManager.Gmanager.LocalizationString(mc.name);
+        charertext[1].text = GameManager.Gmanager.LocalizationString("mcin" + mc.mint);
         charertext[2].text = GameManager.Gmanager.LocalizationString("atk")+"  " + mc.matkl;
         charertext[3].text = mc.gatkl.ToString("N0") + "G";
         charertext[4].text = "+" + mc.zatkl;
@@ -1527,36 +1522,28 @@ public class UiManger : MonoBehaviour
     public void UpAttributesC(int nub)
     {
         MoCharacter mc = CharacterManager.CmInstance.McList["mc_" + mostr];
-        int joux;
         switch (nub)
         {
             case 1:
-                joux = CharacterManager.Upatk_gold("mc_" + mostr);
+                CharacterManager.Upatk_gold("mc_" + mostr);
                 charertext[2].text = GameManager.Gmanager.LocalizationString("atk")+"  " + mc.matkl;
                 charertext[3].text = mc.gatkl.ToString("N0") + "G";
                 charertext[4].text = "+" + mc.zatkl;
                 break;
             case 2:
-                joux = CharacterManager.Uphit_gold("mc_" + mostr);
+                CharacterManager.Uphit_gold("mc_" + mostr);
                 charertext[5].text = GameManager.Gmanager.LocalizationString("hit")+"  " + mc.mhit.ToString("f4")+"s";
                 charertext[6].text = mc.ghitl.ToString("N0") + "G";
                 charertext[7].text = mc.zhit.ToString("f4");
                 break;
             case 3:
-                joux = CharacterManager.Upcrt_gold("mc_" + mostr);
+                CharacterManager.Upcrt_gold("mc_" + mostr);
                 charertext[8].text = GameManager.Gmanager.LocalizationString("crt")+"  " +string.Format("{0:P}", mc.mcrt / 100);
                 charertext[9].text =mc.gcrtl.ToString("N0") + "G";
                 charertext[10].text = "+" + mc.zcrt.ToString("f2");
                 break;
             default:
-                // Gives joux a value on every path so it is definitely assigned before the check
-                // below.
-                joux = 0;//改变DS门型防止强制报错
                 break;
-        }
-        if (joux == 0)
-        {
-            return;
         }
     }
 
@@ -1627,38 +1614,32 @@ public class UiManger : MonoBehaviour
             case 0:
                 GameManager.Gmanager.UpCommandlv(dmup);
                 UpdataFacilitiestext(0);
-                var t1 = transform.Find("TownUI/CommandCenter/lv");
-                Townlvnub(GameManager.Gmanager.commandlv, t1);
+                Townlvnub(GameManager.Gmanager.commandlv, transform.Find("TownUI/CommandCenter/lv"));
                 break;
             case 1:
                 GameManager.Gmanager.UpTreasurylv(dmup);
                 UpdataFacilitiestext(1);
-                var t2 = transform.Find("TownUI/Treasury/lv");
-                Townlvnub(GameManager.Gmanager.treasurylv, t2);
+                Townlvnub(GameManager.Gmanager.treasurylv, transform.Find("TownUI/Treasury/lv"));
                 break;
             case 2:
                 GameManager.Gmanager.UpCombatlaboratorylv(dmup);
                 UpdataFacilitiestext(2);
-                var t3 = transform.Find("TownUI/CombatLabor/lv");
-                Townlvnub(GameManager.Gmanager.combatlaboratorylv, t3);
+                Townlvnub(GameManager.Gmanager.combatlaboratorylv, transform.Find("TownUI/CombatLabor/lv"));
                 break;
             case 3:
                 GameManager.Gmanager.UpAdministrativelv(dmup);
                 UpdataFacilitiestext(3);
-                var t4 = transform.Find("TownUI/Government/lv");
-                Townlvnub(GameManager.Gmanager.administrativelv, t4);
+                Townlvnub(GameManager.Gmanager.administrativelv, transform.Find("TownUI/Government/lv"));
                 break;
             case 4:
                 GameManager.Gmanager.UpRadarlv(dmup);
                 UpdataFacilitiestext(4);
-                var t5 = transform.Find("TownUI/CentralRadar/lv");
-                Townlvnub(GameManager.Gmanager.radarlv, t5);
+                Townlvnub(GameManager.Gmanager.radarlv, transform.Find("TownUI/CentralRadar/lv"));
                 break;
             case 5:
                 GameManager.Gmanager.UpAlchemylv(dmup);
                 UpdataFacilitiestext(5);
-                var t6 = transform.Find("TownUI/AlchemyInstitute/lv");
-                Townlvnub(GameManager.Gmanager.alchemylv, t6);
+                Townlvnub(GameManager.Gmanager.alchemylv, transform.Find("TownUI/AlchemyInstitute/lv"));
                 break;
             default:
                 int nubd;
@@ -1701,38 +1682,32 @@ public class UiManger : MonoBehaviour
             case 0:
                 GameManager.Gmanager.UpCommandlv();
                 UpdataFacilitiestext(0);
-                var t1 = transform.Find("TownUI/CommandCenter/lv");
-                Townlvnub(GameManager.Gmanager.commandlv, t1);
+                Townlvnub(GameManager.Gmanager.commandlv, transform.Find("TownUI/CommandCenter/lv"));
                 break;
             case 1:
                 GameManager.Gmanager.UpTreasurylv();
                 UpdataFacilitiestext(1);
-                var t2 = transform.Find("TownUI/Treasury/lv");
-                Townlvnub(GameManager.Gmanager.treasurylv, t2);
+                Townlvnub(GameManager.Gmanager.treasurylv, transform.Find("TownUI/Treasury/lv"));
                 break;
             case 2:
                 GameManager.Gmanager.UpCombatlaboratorylv();
                 UpdataFacilitiestext(2);
-                var t3 = transform.Find("TownUI/CombatLabor/lv");
-                Townlvnub(GameManager.Gmanager.combatlaboratorylv, t3);
+                Townlvnub(GameManager.Gmanager.combatlaboratorylv, transform.Find("TownUI/CombatLabor/lv"));
                 break;
             case 3:
                 GameManager.Gmanager.UpAdministrativelv();
                 UpdataFacilitiestext(3);
-                var t4 = transform.Find("TownUI/Government/lv");
-                Townlvnub(GameManager.Gmanager.administrativelv, t4);
+                Townlvnub(GameManager.Gmanager.administrativelv, transform.Find("TownUI/Government/lv"));
                 break;
             case 4:
                 GameManager.Gmanager.UpRadarlv();
                 UpdataFacilitiestext(4);
-                var t5 = transform.Find("TownUI/CentralRadar/lv");
-                Townlvnub(GameManager.Gmanager.radarlv, t5);
+                Townlvnub(GameManager.Gmanager.radarlv, transform.Find("TownUI/CentralRadar/lv"));
                 break;
             case 5:
                 GameManager.Gmanager.UpAlchemylv(); 
                 UpdataFacilitiestext(5);
-                var t6 = transform.Find("TownUI/AlchemyInstitute/lv");
-                Townlvnub(GameManager.Gmanager.alchemylv, t6);
+                Townlvnub(GameManager.Gmanager.alchemylv, transform.Find("TownUI/AlchemyInstitute/lv"));
                 break;
             default:
                 int nubd;
@@ -1775,46 +1750,34 @@ public class UiManger : MonoBehaviour
         switch (nub)
         {
             case 0:
-                string newhpmax = GameManager.Gmanager.LocalizationString("hpmax");
-                textui[0].text = newhpmax+" "+GameManager.Gmanager.MyHP;
+                textui[0].text = GameManager.Gmanager.LocalizationString("hpmax") + " " + GameManager.Gmanager.MyHP;
                 textui[1].text = newuppayh + " " + GameManager.Gmanager.comandupgold.ToString("n0") + "G " + newbul + " " + GameManager.CalculateItem(GameManager.Gmanager.commandlv);
-                var t1= transform.Find("TownUI/CommandCenter/lv");
-                Townlvnub(GameManager.Gmanager.commandlv, t1);
+                Townlvnub(GameManager.Gmanager.commandlv, transform.Find("TownUI/CommandCenter/lv"));
                 break;
             case 1:
-                string newgomax= GameManager.Gmanager.LocalizationString("goldlimit");
-                textui[2].text = newgomax+" "+ GameManager.Gmanager.GoldMax.ToString("n0");
+                textui[2].text = GameManager.Gmanager.LocalizationString("goldlimit") + " " + GameManager.Gmanager.GoldMax.ToString("n0");
                 textui[3].text = newuppayh + " " + GameManager.Gmanager.tupgold.ToString("n0") + "G  " + newmet + " " + GameManager.CalculateItem(GameManager.Gmanager.treasurylv);
-                var t2 = transform.Find("TownUI/Treasury/lv");
-                Townlvnub(GameManager.Gmanager.treasurylv, t2);
+                Townlvnub(GameManager.Gmanager.treasurylv, transform.Find("TownUI/Treasury/lv"));
                 break;
             case 2:
-                string newshanghai = GameManager.Gmanager.LocalizationString("Increasesdamage");
-                textui[4].text = newshanghai +" "+ GameManager.Gmanager.Dpsup+"%";
+                textui[4].text = GameManager.Gmanager.LocalizationString("Increasesdamage") + " " + GameManager.Gmanager.Dpsup+"%";
                 textui[5].text = newuppayh + " " + GameManager.Gmanager.combatupgold.ToString("n0") + "G  " + newbul + " " + GameManager.CalculateItem(GameManager.Gmanager.combatlaboratorylv);
-                var t3 = transform.Find("TownUI/CombatLabor/lv");
-                Townlvnub(GameManager.Gmanager.combatlaboratorylv, t3);
+                Townlvnub(GameManager.Gmanager.combatlaboratorylv, transform.Find("TownUI/CombatLabor/lv"));
                 break;
             case 3:
-                string newktj = GameManager.Gmanager.LocalizationString("goldreduced");
-                textui[6].text = newktj + " " + GameManager.Gmanager.GoldConsume+"%";
+                textui[6].text = GameManager.Gmanager.LocalizationString("goldreduced") + " " + GameManager.Gmanager.GoldConsume+"%";
                 textui[7].text = newuppayh + " " + GameManager.Gmanager.adupgold.ToString("n0") + "G  " + newmet + " " + GameManager.CalculateItem(GameManager.Gmanager.administrativelv);
-                var t4 = transform.Find("TownUI/Government/lv");
-                Townlvnub(GameManager.Gmanager.administrativelv, t4);
+                Townlvnub(GameManager.Gmanager.administrativelv, transform.Find("TownUI/Government/lv"));
                 break;
             case 4:
-                string newsdtj = GameManager.Gmanager.LocalizationString("Investigateefficient");
-                textui[8].text = newsdtj + " " + GameManager.Gmanager.Ipsup + "%";
+                textui[8].text = GameManager.Gmanager.LocalizationString("Investigateefficient") + " " + GameManager.Gmanager.Ipsup + "%";
                 textui[9].text = newuppayh + " " + GameManager.Gmanager.rupgold.ToString("n0") + "G  " + newngy + " " + GameManager.CalculateItem(GameManager.Gmanager.radarlv);
-                var t5 = transform.Find("TownUI/CentralRadar/lv");
-                Townlvnub(GameManager.Gmanager.radarlv, t5);
+                Townlvnub(GameManager.Gmanager.radarlv, transform.Find("TownUI/CentralRadar/lv"));
                 break;
             case 5:
-                string newlvugd = GameManager.Gmanager.LocalizationString("clickgold");
-                textui[10].text = newlvugd + " " + GameManager.Gmanager.atkgold;
+                textui[10].text = GameManager.Gmanager.LocalizationString("clickgold") + " " + GameManager.Gmanager.atkgold;
                 textui[11].text = newuppayh + " " + GameManager.Gmanager.alupgold.ToString("n0") + "G  " + newngy + " " + GameManager.CalculateItem(GameManager.Gmanager.alchemylv);
-                var t6 = transform.Find("TownUI/AlchemyInstitute/lv");
-                Townlvnub(GameManager.Gmanager.alchemylv, t6);
+                Townlvnub(GameManager.Gmanager.alchemylv, transform.Find("TownUI/AlchemyInstitute/lv"));
                 break;
             default:
                 break;
@@ -1854,7 +1817,6 @@ public class UiManger : MonoBehaviour
             go.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             yu.x += 20f;
         }
-        return ;
     }
 
     /// <summary>
