@@ -20,7 +20,7 @@ public class Coupon : MonoBehaviour
     {
         // The division is integer, so 20/(lv+8) is 2 at lv 0 and 0 from lv 13 on, which makes the
         // multiplier 1.
-        double pow = Mathf.Pow((float)(1 + 20 / (GameManager.Gmanager.Explorelv + 8)), GameManager.Gmanager.Explorelv);
+        double pow = Mathf.Pow(1 + 20 / (GameManager.Gmanager.Explorelv + 8), GameManager.Gmanager.Explorelv);
         long jccs = Random.Range(1000, 100000);
         // The payout is at least 100000 gold plus the random roll scaled by pow.
         jccs = 100000 + (long)(jccs * pow);

@@ -63,7 +63,6 @@ using LitJson;
         }
 
 
-        private static Dictionary<string,int> aq;
         void Awake()
         {
 
@@ -100,7 +99,6 @@ using LitJson;
             dzc = (int)enemyjson["dzc"];
             fdown= (double)enemyjson["fdown"];
             kcrt = (double)enemyjson["kcrt"];
-            ToString();
         }
 
         /// <summary>
@@ -126,7 +124,6 @@ using LitJson;
             kcrt = (double)ej["kcrt"];
             battleadd = (bool)ej["badd"];
             eatk = (int)ej["eatk"];
-        ToString();
         }
 
         public void EnemyAutoGrow()
@@ -145,7 +142,7 @@ using LitJson;
             int jd = btlv / growjg;
             // Integer arithmetic promotes to double here because growfd is a double. The per-step
             // factor shrinks as btlv rises, which keeps the compounded power in check.
-            double castparm = (double)1 + (double)growfd * growjg *20 / (btlv+8);
+            double castparm = 1 + growfd * growjg *20 / (btlv+8);
             double fdgrow = Mathf.Pow((float)castparm, jd);
             maxhp = (long)(maxhp * fdgrow);
             ehp = (long)(ehp * fdgrow);
@@ -558,7 +555,6 @@ using LitJson;
                             long echp = (long)(maxhp * 0.35);
                             ec.GetComponent<Enemy>().RestoreHP(echp);
                         }
-                        elist = null;
 
 
                     }
@@ -599,7 +595,7 @@ using LitJson;
                         GameObject hu = Instantiate(GkManage.GkInstance.enemylist[hx]);
                         hu.transform.SetParent(GkManage.GkInstance.nowenemyelist.transform);
                         hu.transform.localPosition = new Vector3(hu.transform.localPosition.x + Random.Range(-0.3f, 0.3f), hu.transform.localPosition.y + Random.Range(-0.3f, 0.3f), hu.transform.localPosition.z);
-                        if ((float)ehp/(float)maxhp <= 0.75f)
+                        if ((float)ehp / maxhp <= 0.75f)
                         {
                             rx = Random.Range(39, 44);
                             while (rx == hx)
@@ -613,7 +609,7 @@ using LitJson;
                             // health more summons are spawned and the delay grows longer.
                             t = -0.5f;
                         }
-                        if ((float)ehp / (float)maxhp <= 0.5f)
+                        if ((float)ehp / maxhp <= 0.5f)
                         {
                            mx = Random.Range(39, 44);
                             while (mx == hx || mx == rx)
@@ -625,7 +621,7 @@ using LitJson;
                             ru.transform.localPosition = new Vector3(ru.transform.localPosition.x + Random.Range(-0.3f, 0.3f), ru.transform.localPosition.y + Random.Range(-0.3f, 0.3f), ru.transform.localPosition.z);
                             t = -1;
                         }
-                        if ((float)ehp / (float)maxhp <= 0.25f)
+                        if ((float)ehp / maxhp <= 0.25f)
                         {
                             lx = Random.Range(39, 44);
                             while (lx == hx || lx == rx || lx == mx)
@@ -657,7 +653,6 @@ using LitJson;
                             long echp =(long)( maxhp * 0.2);
                             ec.GetComponent<Enemy>().RestoreHP(echp);
                         }
-                        elist = null;
 
                     }
 
@@ -810,9 +805,9 @@ using LitJson;
                 Instantiate<GameObject>(damage, Camera.main.WorldToScreenPoint(gameObject.transform.position), Quaternion.identity).GetComponent<Damagetext>().Insdamage(1, atkghj);
                 if (GkManage.GkInstance.Battle)
                 {
-                    Vector3 jjo = gameObject.transform.localPosition;
-                    float gallop = (float)espeed /10;
-                    gameObject.transform.localPosition = new Vector3(jjo.x + gallop, jjo.y);
+                    Vector3 pos = gameObject.transform.localPosition;
+                    float knockback = (float)espeed /10;
+                    gameObject.transform.localPosition = new Vector3(pos.x + knockback, pos.y);
                 }
             }
             else
@@ -825,9 +820,9 @@ using LitJson;
                 Instantiate<GameObject>(damage, Camera.main.WorldToScreenPoint(gameObject.transform.position), Quaternion.identity).GetComponent<Damagetext>().Insdamage(atkghj);
                 if (StatusManager.SManager.Oeder)
                 {
-                    Vector3 jjo = gameObject.transform.localPosition;
-                    float gallop = (float)espeed / 10;
-                    gameObject.transform.localPosition = new Vector3(jjo.x+gallop, jjo.y, jjo.z);
+                    Vector3 pos = gameObject.transform.localPosition;
+                    float knockback = (float)espeed / 10;
+                    gameObject.transform.localPosition = new Vector3(pos.x+knockback, pos.y, pos.z);
                 }
             }
             anim.Play("enemy2");
@@ -861,9 +856,9 @@ using LitJson;
                 Instantiate<GameObject>(damage, Camera.main.WorldToScreenPoint(gameObject.transform.position), Quaternion.identity).GetComponent<Damagetext>().Insdamage(1, hurt);
                 if (GkManage.GkInstance.Battle)
                 {
-                    Vector3 jjo = gameObject.transform.localPosition;
-                    float gallop = (float)espeed / 10;
-                    gameObject.transform.localPosition = new Vector3(jjo.x + gallop, jjo.y);
+                    Vector3 pos = gameObject.transform.localPosition;
+                    float knockback = (float)espeed / 10;
+                    gameObject.transform.localPosition = new Vector3(pos.x + knockback, pos.y);
                 }
             }
             else
@@ -1007,7 +1002,7 @@ using LitJson;
                
                 // The gold pops out at the enemy's feet, which is the centre y minus half the
                 // sprite height.
-                GameObject gj = Instantiate(Resources.Load("prefab/jinbi"), new Vector3(transform.localPosition.x, jinbiy, transform.localPosition.z), Quaternion.identity) as GameObject;
+                Instantiate(Resources.Load("prefab/jinbi"), new Vector3(transform.localPosition.x, jinbiy, transform.localPosition.z), Quaternion.identity);
             GkManage.GkInstance.bgm.PlayOneShot(Resources.Load("SE/coin1") as AudioClip);
             #endregion
         }

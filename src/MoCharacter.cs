@@ -130,8 +130,7 @@ public class MoCharacter {
                 if (zatkj <= 1) {
                     zatkj = 1;
                 }
-                long zatkj1 = (long)zatkj;
-                zatkl += zatkj1;
+                zatkl += (long)zatkj;
             }
             return gatkl;
         }
@@ -197,17 +196,17 @@ public class MoCharacter {
         switch (a) {
             case 0:
                 float ttnow1 = 0.5f;
-                ttnow1 *= ((float)8 + alv * 0.09f) / (alv + 40);
+                ttnow1 *= (8f + alv * 0.09f) / (alv + 40);
                 gatkl += (long)(gatkl * ttnow1) + 35;
                 break;
             case 1:
                 float ttnow2 = 0.5f;
-                ttnow2 *= ((float)15 + hlv * 0.20f) / (hlv + 40);
+                ttnow2 *= (15f + hlv * 0.20f) / (hlv + 40);
                 ghitl += (long)(ghitl * ttnow2) + 50;
                 break;
             case 2:
                 float ttnow3 = 0.5f;
-                ttnow3 *= ((float)10 + clv * 0.12f) / (clv + 40);
+                ttnow3 *= (10f + clv * 0.12f) / (clv + 40);
                 gcrtl += (long)(gcrtl * ttnow3) + 25;
                 break;
             default:

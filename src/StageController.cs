@@ -289,8 +289,7 @@ public class StageController : MonoBehaviour
     /// </summary>
     public void Bgcolor(int id)
     {
-        int ids = id;
-        switch (ids)
+        switch (id)
         {
             case 0:
                 bg[0].color = bgcolor[0];
@@ -298,9 +297,9 @@ public class StageController : MonoBehaviour
                 bg[2].color = bgcolor[2];
                 break;
             default:
-                bg[0].color = bgcolor[ids * 3];
-                bg[1].color = bgcolor[1 + ids * 3];
-                bg[2].color = bgcolor[2 + ids * 3];
+                bg[0].color = bgcolor[id * 3];
+                bg[1].color = bgcolor[1 + id * 3];
+                bg[2].color = bgcolor[2 + id * 3];
                 break;
         }
     }
@@ -524,8 +523,7 @@ public class StageController : MonoBehaviour
         if (lvid > 100)
         {
             BattleStage bs = new BattleStage(lvid);
-            battles = JsonUtility.ToJson(bs);
-            battles = JsonMapper.ToObject(new JsonReader(((string)battles).ToString()));
+            battles = JsonMapper.ToObject(JsonUtility.ToJson(bs));
         }
         else
         {

@@ -795,8 +795,7 @@ public class TalkManager : MonoBehaviour
 					{
 						// The array grows by one slot for each span, and the counts already taken
 						// are copied over. Spans are few, so rebuilding it each time is cheap.
-						int[] cs = new int[charid - 1];
-						cs = charnub;
+						int[] cs = charnub;
 						charnub = new int[charid];
 						for (int i = 0; i < cs.Length; i++)
 						{
