@@ -206,7 +206,7 @@ public class StatusManager : MonoBehaviour
     /// <summary>
     /// 闪电链技能方法
     /// </summary>
-    #region -----> Sktxt Method (技能方法)
+    #region -----> Skill Method (技能方法)
     public void Bursts()
     {
         // Bursts shows a random explosion and then damages every tagged enemy, not only one.
@@ -420,7 +420,7 @@ public class StatusManager : MonoBehaviour
     /// <summary>
     /// 技能升级方法
     /// </summary>
-    #region -----> Sikll Luid UP Method (技能升级方法)
+    #region -----> Skill Level Up Method (技能升级方法)
 
     /// <summary>
     /// 欧帝技能升级逻辑方法
@@ -634,7 +634,7 @@ public class StatusManager : MonoBehaviour
     /// <summary>
     /// 重置为 默认状态
     /// </summary>
-    #region ------> Therapy (治疗过的人 设置为默认状态)
+    #region -----> Reset (设置为默认状态)
     public void YaoEnd()
     {
         // Setting a running skill's timer to zero lets SkillJS end it on the next fixed step and
