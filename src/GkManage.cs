@@ -136,9 +136,9 @@ public class GkManage : MonoBehaviour
             touchtime = 0;
         }
         //市镇中没有敌人时生成新的敌人
-        if (!battle && nowenemyelist.transform.childCount == 0 && StageController.Instance.stagelit != null)
+        if (!battle && nowenemyelist.transform.childCount == 0 && StageController.Instance.stagelist != null)
         {
-            JsonData sz = StageController.Instance.stagelit[0]["enemy"];
+            JsonData sz = StageController.Instance.stagelist[0]["enemy"];
             GameObject at = Instantiate(enemylist[(int)sz[Random.Range(0, sz.Count)]]);
             at.transform.SetParent(nowenemyelist.transform);
             at.transform.localPosition = townenemy;

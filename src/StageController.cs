@@ -10,8 +10,8 @@ public class StageController : MonoBehaviour
 
     protected static StageController _instance = null;
     [System.NonSerialized]
-    public List<JsonData> stagelit;
-    public List<JsonData> stagelitmilo;
+    public List<JsonData> stagelist;
+    public List<JsonData> stagelistmilo;
     public double time;
     public JsonData battles;
     public SpriteRenderer[] bg;
@@ -53,8 +53,8 @@ public class StageController : MonoBehaviour
     }
     private void Start()
     {
-        stagelit = GameManager.ListJson("BattleStage");
-        battles = stagelit[0];
+        stagelist = GameManager.ListJson("BattleStage");
+        battles = stagelist[0];
     }
     private void Update()
     {
@@ -135,9 +135,9 @@ public class StageController : MonoBehaviour
     }
     /// <summary>
     /// A sweep needs the stage cleared and at least 25 diamonds, and the player confirms before
-    /// StageClier runs.
+    /// StageClear runs.
     /// </summary>
-    public void ClierPanDuan(int lvid)
+    public void ClearPanDuan(int lvid)
     {
         if (!clearid.Exists(o => o == lvid))
         {
@@ -151,14 +151,14 @@ public class StageController : MonoBehaviour
         {
             BattleSelect(lvid);
             UiManger.UIInstance.ConFirmationWindow(GameManager.Gmanager.LocalizationString("ifcler") + " "
-                + GameManager.Gmanager.LocalizationString((string)battles["name"]), new UiManger.Intqr(StageClier), lvid);
+                + GameManager.Gmanager.LocalizationString((string)battles["name"]), new UiManger.Intqr(StageClear), lvid);
         }
     }
     /// <summary>
     /// Simulates a full run: the gold and drops of every wave and the boss are paid at once, with
     /// no fight.
     /// </summary>
-    public void StageClier(int lvid)
+    public void StageClear(int lvid)
     {
         GameManager.Gmanager.Gamediamonds -= 25;
         goldnublj = 0;
@@ -367,7 +367,7 @@ public class StageController : MonoBehaviour
         clearid.Add((int)battles["lvid"]);
         StageEvent((int)battles["lvid"]);
         // 最后一关和无尽关卡首通时，开放下一个无尽关卡
-        if ((int)battles["lvid"] >= stagelit.Count - 1)
+        if ((int)battles["lvid"] >= stagelist.Count - 1)
         {
             gkxs[5] = true;
             GkManage.GkInstance.BattIdList.Add((int)battles["lvid"] < 100 ? 101 : (int)battles["lvid"] + 1);
@@ -527,7 +527,7 @@ public class StageController : MonoBehaviour
         }
         else
         {
-            battles = stagelit[lvid];
+            battles = stagelist[lvid];
         }
     }
 

@@ -1367,7 +1367,7 @@ public class UiManger : MonoBehaviour
     /// <param name="lvid">战斗界面上的关卡ID</param>
     public void Battlestageadd(int lvid)
     {
-        // Ids above 100 are endless stages with no entry in stagelit. They are labelled with the
+        // Ids above 100 are endless stages with no entry in stagelist. They are labelled with the
         // offset id-100, so 105 shows as 5.
         if (lvid>100)//无尽模式的数据
         {
@@ -1379,7 +1379,7 @@ public class UiManger : MonoBehaviour
             heb.transform.GetChild(2).GetComponent<Text>().text = "LV" + lvid.ToString();
             heb.transform.GetChild(3).GetComponent<Button>().onClick.AddListener(delegate ()
             {
-                StageController.Instance.ClierPanDuan(lvid);
+                StageController.Instance.ClearPanDuan(lvid);
             });
             heb.transform.GetChild(4).GetComponent<Button>().onClick.AddListener(delegate ()
             {
@@ -1397,11 +1397,11 @@ public class UiManger : MonoBehaviour
             heb.transform.SetParent(battlelist.transform);
             heb.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             heb.name = lvid.ToString();
-            heb.transform.GetChild(1).GetComponent<Text>().text = GameManager.Gmanager.LocalizationString(StageController.Instance.stagelit[lvid]["name"].ToString());
-            heb.transform.GetChild(2).GetComponent<Text>().text = "LV" + StageController.Instance.stagelit[lvid]["lvid"].ToString();
+            heb.transform.GetChild(1).GetComponent<Text>().text = GameManager.Gmanager.LocalizationString(StageController.Instance.stagelist[lvid]["name"].ToString());
+            heb.transform.GetChild(2).GetComponent<Text>().text = "LV" + StageController.Instance.stagelist[lvid]["lvid"].ToString();
             heb.transform.GetChild(3).GetComponent<Button>().onClick.AddListener(delegate ()
             {
-                StageController.Instance.ClierPanDuan(lvid);
+                StageController.Instance.ClearPanDuan(lvid);
             });
             heb.transform.GetChild(4).GetComponent<Button>().onClick.AddListener(delegate ()
             {
