@@ -64,8 +64,6 @@ public class UiManger : MonoBehaviour
                 }
             }
             intown = value;
-            return;
-
         }
         get
         {
@@ -89,8 +87,6 @@ public class UiManger : MonoBehaviour
                 window.gameObject.SetActive(true);
             }
             inwindow = value;
-            return;
-
         }
         get
         {
@@ -140,8 +136,6 @@ public class UiManger : MonoBehaviour
                 jiesuanwin.SetActive(false);
             }
             jiesuan = value;
-            return;
-
         }
         get
         {
@@ -179,8 +173,6 @@ public class UiManger : MonoBehaviour
                 dmtime1 = 5;
             }
             dmCD = value;
-            return;
-
         }
         get
         {
